@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component: it holds no state and registers for no events.
+/// </summary>
+public class ADManager : MonoBehaviour
+{
+	
+}

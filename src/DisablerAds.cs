@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class DisablerAds : MonoBehaviour {
+
+    public Canvas can;
+    private void DisAds()
+    {
+       ( can as Canvas ).enabled = false;
+
+    }
+
+    /// <summary>
+    /// Shows the canvas, then hides it again after 3 seconds.
+    /// </summary>
+    public void ShowAds()
+    {
+        ( can as Canvas ).enabled = true;
+        Invoke("DisAds", 3);
+    }
+
+}
