@@ -1,0 +1,36 @@
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the example's scene afresh for each test.</summary>
+public static class Game {
+    /// <summary>The event bus keeps its waiters in a static table, emptied before each new scene.</summary>
+    public static void ClearEvents() {
+        ((Hashtable)typeof(CEvent).GetField("regieteredEvents", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+    }
+
+    /// <summary>A new scene, launched to the menu; bests and language are forgotten unless keepPrefs.</summary>
+    public static Scene Launch(bool keepPrefs = false) {
+        ClearEvents();
+        Engine.Reset();
+        if (!keepPrefs) PlayerPrefs.DeleteAll();
+        Scene scene = Scene.Build();
+        Engine.Run(2);
+        return scene;
+    }
+
+    /// <summary>Launches, presses Arcade or Endless, and waits out the start until the ball can be thrown.</summary>
+    public static Scene Play(bool endless = false) {
+        Scene scene = Launch();
+        if (endless) scene.gameManager.DoEndlessButton();
+        else scene.gameManager.DoArcadeButton();
+        Assert.True(Engine.Run(400, () => scene.ballControl.enabled));
+        return scene;
+    }
+
+    /// <summary>A straight flick of the right length; true when it scored.</summary>
+    public static bool Score(Scene scene) { return Player.Outcome(Player.Flick(scene, Player.Aim())); }
+}
