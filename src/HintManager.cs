@@ -95,7 +95,7 @@ public class HintManager : MonoBehaviour {
             if (queueElementsVertical.Count > 0) {
                 inProcess = true;
                 currentQueueElement = queueElementsVertical.Dequeue();
-                float time = 0;
+                time = 0;
                 Vector2 pos = currentQueueElement.rectTransform.anchoredPosition;
 
                 float bPositionY = pos.y;

@@ -23,14 +23,35 @@ public static class Game {
     }
 
     /// <summary>Launches, presses Arcade or Endless, and waits out the start until the ball can be thrown.</summary>
-    public static Scene Play(bool endless = false) {
-        Scene scene = Launch();
+    public static Scene Play(bool endless = false, bool keepPrefs = false) {
+        Scene scene = Launch(keepPrefs);
         if (endless) scene.gameManager.DoEndlessButton();
         else scene.gameManager.DoArcadeButton();
         Assert.True(Engine.Run(400, () => scene.ballControl.enabled));
         return scene;
     }
 
+    public static T Field<T>(object owner, string name) {
+        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+    }
+
+    public static GameObject[] Pool(Scene scene) { return Field<GameObject[]>(scene.ballManager, "ballsInGame"); }
+
+    public static UnityEngine.UI.Image Banner(Scene scene, string name) {
+        return System.Array.Find(scene.hints.GetComponentsInChildren<UnityEngine.UI.Image>(), i => i.gameObject.name == name);
+    }
+
     /// <summary>A straight flick of the right length; true when it scored.</summary>
     public static bool Score(Scene scene) { return Player.Outcome(Player.Flick(scene, Player.Aim())); }
+}
+
+/// <summary>A waiter on the event bus that notes which of these events were raised.</summary>
+public class Calls {
+    public readonly System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+    public Calls(params string[] events) { CEvent.Registry(this, events); }
+    void ForceBall() { names.Add("ForceBall"); }
+    void AddFreezBall() { names.Add("AddFreezBall"); }
+    void AddFreezHoopBall() { names.Add("AddFreezHoopBall"); }
+    void RedPicked() { names.Add("RedPicked"); }
+    void BluePicked() { names.Add("BluePicked"); }
 }
