@@ -57,12 +57,13 @@ public class BallManager : MonoBehaviour {
         // after CreateBalls.
         ballCount = 10;
 
-        // GetAcces reads this table directly, so every BallType passed to AddBall needs an entry.
+        // GetAcces reads this table directly, so every BallType has an entry here.
         acessBallFromLevel = new Dictionary<BallType, int>();
         acessBallFromLevel.Add(BallType.Simple, 0);
         acessBallFromLevel.Add(BallType.FreezHoop, 3);
         acessBallFromLevel.Add(BallType.FreezTime, 3);
         acessBallFromLevel.Add(BallType.SpeedyTime, 3);
+        acessBallFromLevel.Add(BallType.FreezHoopAndTime, 3);
 	}
 
     private void PrepareToGame() {
@@ -192,8 +193,8 @@ public class BallManager : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Only FreezTime and FreezHoop raise a notification. SpeedyTime only changes material, and any
-    /// other type gets the source material.
+    /// Only FreezTime and FreezHoop raise a notification. SpeedyTime and FreezHoopAndTime only
+    /// change material, and any other type gets the source material.
     /// </summary>
     void SetBallEfect(GameObject ball, BallInfo bInfo) {
         if (ball.renderer == null)
@@ -209,6 +210,9 @@ public class BallManager : MonoBehaviour {
         else if (bInfo.config.type == BallType.FreezHoop) {
             CEvent.Event("DisplayBallNotification", BallType.FreezHoop);
 			ball.renderer.material = freezHoopBallMaterial;
+        }
+        else if (bInfo.config.type == BallType.FreezHoopAndTime) {
+            ball.renderer.material = freezHoopAndTimeBallMaterial;
         }
         else
             ball.renderer.material = sourceMaterial;

@@ -138,6 +138,7 @@ public class GameManager : MonoBehaviour {
         currentQueueElement = null;
         freezeTime = true;
         StopCoroutine("SteadyReadyThrow");
+        StopCoroutine("FreezTime");
     }
 
     public void PauseGame () {
@@ -347,15 +348,15 @@ public class GameManager : MonoBehaviour {
             }
         }
 
-        if (bInfo.config.type == BallType.FreezTime) {
-            StartCoroutine(FreezTime(bInfo.config.value));
+        if (bInfo.config.type == BallType.FreezTime || bInfo.config.type == BallType.FreezHoopAndTime) {
+            StartCoroutine("FreezTime", bInfo.config.value);
         }
         
         if (bInfo.config.type == BallType.SpeedyTime) {
             GameTimer.TimerSpeedy(bInfo.config.value);
         }
 
-        if (bInfo.config.type == BallType.FreezHoop) {
+        if (bInfo.config.type == BallType.FreezHoop || bInfo.config.type == BallType.FreezHoopAndTime) {
             CEvent.Event("PauseHoop", bInfo.config.value);
         }
 
@@ -443,8 +444,10 @@ public class GameManager : MonoBehaviour {
 
     private IEnumerator FreezTime (float time) {
         freezeTime = true;
+        GameTimer.TimerPause();
         yield return new WaitForSeconds(time);
         freezeTime = false;
+        GameTimer.TimerResume();
     }
 
     private IEnumerator SpeedyTime (float time) {

@@ -80,6 +80,7 @@ public class GameTimer : MonoBehaviour {
     }
 
     public static void TimerSpeedy (float onTime) {
+        handler.SpeedyTime(onTime);
     }
 
     private static void EndTimer () {

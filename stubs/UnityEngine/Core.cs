@@ -159,8 +159,9 @@ namespace UnityEngine {
         internal bool awoken, started;
 
         public void StartCoroutine(IEnumerator routine) { Engine.StartRoutine(this, routine, null); }
-        public void StartCoroutine(string methodName) {
-            Engine.StartRoutine(this, (IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null), methodName);
+        public void StartCoroutine(string methodName, object value = null) {
+            object[] args = value == null ? null : new[] { value };
+            Engine.StartRoutine(this, (IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, args), methodName);
         }
         public void StopCoroutine(string methodName) {
             foreach (Engine.Routine r in Engine.routines) if (r.owner == this && r.name == methodName) r.done = true;
