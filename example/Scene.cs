@@ -10,6 +10,7 @@ public class Scene {
     public static readonly Vector3 spawnPoint = new Vector3(0, -0.28f, -6.80f);
 
     public Camera mainCamera, screensCamera;
+    public GameObject ballSource;
     public GameManager gameManager;
     public GameTimer timer;
     public HintManager hints;
@@ -87,7 +88,7 @@ public class Scene {
         s.spawnBox.gameObject.tag = "InstancePlace";
         s.spawnBox.gameObject.AddComponent<StartArea>();
 
-        GameObject ball = Make("Ball", new Vector3(0, -50, 0));
+        GameObject ball = s.ballSource = Make("Ball", new Vector3(0, -50, 0));
         ball.tag = "Ball";
         ball.AddComponent<SphereCollider>().radius = 0.12f;
         ball.AddComponent<Rigidbody>().useGravity = false;
@@ -149,7 +150,7 @@ public class Scene {
         bm.smallBallMaterial = new Material();
 
         s.ignory = Make("IgnoryColliders", Vector3.zero).AddComponent<AddToIgnoryColliders>();
-        s.ignory.collids = new[] { s.magnetic.collider, s.backdropCollider };
+        s.ignory.collids = new[] { s.magnetic.collider, s.backdropCollider, ball.collider };
 
         // The interface: texts, streak badges, banners, language, ads.
         Transform ui = Make("Canvas", Vector3.zero).transform;

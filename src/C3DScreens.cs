@@ -14,7 +14,7 @@ public class C3DScreens : MonoBehaviour {
     public Texture rulesBG;
 
     void Awake() {
-
+        CEvent.Registry(this, "OnGUIPageChange");
     }
 
     public MeshRenderer plShitRenderer;

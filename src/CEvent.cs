@@ -105,7 +105,7 @@ public class CEvent
                 List<System.Object> l = ht[index] as List<System.Object>;
                 for(int i = 0; i < l.Count; i++ )
                 {
-
+                    Debug.Log(key + ", priority " + index + ": " + l[i]);
                 }
             }
         }

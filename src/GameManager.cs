@@ -55,6 +55,11 @@ public class GameManager : MonoBehaviour {
 
     private GUIPage currentPage = GUIPage.mainMenu;
 
+    private void SetPage (GUIPage page) {
+        CEvent.Event("OnGUIPageChange", page, currentPage);
+        currentPage = page;
+    }
+
     private class QueueElement {
         public Texture texture;
         public Rect displayRect;
@@ -112,6 +117,7 @@ public class GameManager : MonoBehaviour {
 
 
     void StartMenu () {
+        SetPage(GUIPage.mainMenu);
         gameIsPlaying = false;
         fullResRect = new Rect(0, 0, 320, 480);
         HightScore.HeightScoreTable.LoadTable();
@@ -154,6 +160,7 @@ public class GameManager : MonoBehaviour {
     }
 
     public void DoExitButton () {
+        SetPage(GUIPage.mainMenu);
         CEvent.Event("EndFrame");
         CEvent.Event("StopHoop");
         GameTimer.TimerStop();
@@ -167,6 +174,7 @@ public class GameManager : MonoBehaviour {
     }
 
     public void DoArcadeButton () {
+        SetPage(GUIPage.play);
         TypeOfGame = GameType.arcade;
         Reset();
         HintManager.AddVElementToQueue("level1");
@@ -174,12 +182,14 @@ public class GameManager : MonoBehaviour {
     }
 
     public void DoEndlessButton () {
+        SetPage(GUIPage.play);
         TypeOfGame = GameType.endless;
         Reset();
         Play();
     }
 
     public void DoRestartButton () {
+        SetPage(GUIPage.play);
         // Raised first so a start sequence already running quits before the new one begins.
         stopRST = true;
         anReadySteadyThrow.SetTrigger("ResetRST");
@@ -192,11 +202,13 @@ public class GameManager : MonoBehaviour {
     }
 
     public void DoHightscoreButton () {
+        SetPage(GUIPage.hightscore);
         scoreArcade.text = currentPlayer.topArcadeScore.ToString();
         scoreEndless.text = currentPlayer.topEndlessScore.ToString();
     }
 
     public void EndGame () {
+        SetPage(GUIPage.result);
         HintManager.StopAllHints();
         showEndButton = true;
         CEvent.Event("EndFrame");

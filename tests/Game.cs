@@ -41,6 +41,15 @@ public static class Game {
         return System.Array.Find(scene.hints.GetComponentsInChildren<UnityEngine.UI.Image>(), i => i.gameObject.name == name);
     }
 
+    /// <summary>What the action writes to standard output.</summary>
+    public static string Output(System.Action action) {
+        System.IO.TextWriter stdout = System.Console.Out;
+        System.IO.StringWriter written = new System.IO.StringWriter();
+        System.Console.SetOut(written);
+        try { action(); } finally { System.Console.SetOut(stdout); }
+        return written.ToString();
+    }
+
     /// <summary>A straight flick of the right length; true when it scored.</summary>
     public static bool Score(Scene scene) { return Player.Outcome(Player.Flick(scene, Player.Aim())); }
 }
