@@ -5,13 +5,14 @@ using Xunit;
 
 public class SpecialBallTests {
     /// <summary>Endless at level index 4: queues the ball, throws a plain one aside, then scores the special one.</summary>
-    static Scene ScoreSpecial(string add, Func<BallManager, Material> material, float hoopSpeed = 0) {
+    static Scene ScoreSpecial(string add, Func<BallManager, Material> material, string banner = null, float hoopSpeed = 0) {
         Scene s = Game.Play(true);
         GameManager.currentPlayer.level = 4;
         CEvent.Event(add);
         Player.Flick(s, 150);
         Engine.Run(10);
         Assert.Same(material(s.ballManager), Game.Pool(s)[1].renderer.material);
+        if (banner != null) Assert.NotEqual(0, Game.Banner(s, banner).rectTransform.anchoredPosition.x);
         GameObject special = Player.Flick(s, 0);
         if (hoopSpeed > 0) HoopMoving.SetSpeedHoop(hoopSpeed);
         Assert.True(Player.Outcome(special));
@@ -28,7 +29,7 @@ public class SpecialBallTests {
 
     [Fact]
     public void FreezeTimeBallStopsTheCountdownForAWhile() {
-        Scene s = ScoreSpecial("AddFreezBall", b => b.freezeTimeBallMaterial);
+        Scene s = ScoreSpecial("AddFreezBall", b => b.freezeTimeBallMaterial, "freezetime");
         AssertStandsThenMoves(() => s.timer.timeCount);
     }
 
@@ -42,13 +43,13 @@ public class SpecialBallTests {
 
     [Fact]
     public void FreezeHoopBallStopsTheMovingHoop() {
-        Scene s = ScoreSpecial("AddFreezHoopBall", b => b.freezHoopBallMaterial, 0.05f);
+        Scene s = ScoreSpecial("AddFreezHoopBall", b => b.freezHoopBallMaterial, "freezeball", 0.05f);
         AssertStandsThenMoves(() => s.hoop.transform.position.x);
     }
 
     [Fact]
     public void FreezeHoopAndTimeBallStopsBoth() {
-        Scene s = ScoreSpecial("AddFreezHoopAndTimeBall", b => b.freezHoopAndTimeBallMaterial, 0.05f);
+        Scene s = ScoreSpecial("AddFreezHoopAndTimeBall", b => b.freezHoopAndTimeBallMaterial, null, 0.05f);
         AssertStandsThenMoves(() => s.hoop.transform.position.x, () => s.timer.timeCount);
     }
 

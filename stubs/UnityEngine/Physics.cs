@@ -41,19 +41,17 @@ namespace UnityEngine {
 
     /// <summary>An axis-aligned box; rotation is not applied to it.</summary>
     public class BoxCollider : Collider {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
-        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), size); } }
+        public override Bounds bounds { get { return new Bounds(transform.position, size); } }
     }
 
     public class SphereCollider : Collider {
-        public Vector3 center;
         public float radius = 0.5f;
-        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * radius * 2); } }
+        public override Bounds bounds { get { return new Bounds(transform.position, Vector3.one * radius * 2); } }
 
         internal override float Cast(Ray ray, out int tri) {
             tri = -1;
-            Vector3 m = ray.origin - transform.TransformPoint(center);
+            Vector3 m = ray.origin - transform.position;
             float b = Vector3.Dot(m, ray.direction), c = Vector3.Dot(m, m) - radius * radius, disc = b * b - c;
             if (disc < 0 || (c > 0 && b > 0)) return -1;
             return Math.Max(0, -b - (float)Math.Sqrt(disc));
