@@ -17,17 +17,15 @@ public class Scene {
     public BallManager ballManager;
     public BallControl ballControl;
     public HoopMoving hoop;
-    public Collider rim, golTrigger, spawnBox, backdropCollider;
+    public Collider rim;
     public MagneticZone magnetic;
     public SimpleWindZone wind;
-    public AddToIgnoryColliders ignory;
     public Text level, score, result, best, bestArcade, bestEndless, rulesText;
     public Image[] badges;
     public Image progressBar, title, videoButtonImage;
     public Toggle russian, english;
     public LanguageManager language;
     public Sprite titleRu = new Sprite(), titleEn = new Sprite();
-    public PlayVideoZoneButton videoButton;
     public DisablerAds disablerAds;
     public Canvas adsCanvas;
     public C3DScreens screens;
@@ -36,7 +34,6 @@ public class Scene {
     public Transform picker, netBone;
     public Mesh netMesh;
     public ParticleEmitter levelUpShot;
-    public TestFont testFont;
 
     static GameObject Make(string name, Vector3 position, Transform parent = null) {
         GameObject go = new GameObject(name);
@@ -84,9 +81,9 @@ public class Scene {
         s.screensCamera = screensCam.AddComponent<Camera>();
         screensCam.AddComponent<CamsScreenTrigger>();
 
-        s.spawnBox = Box<BoxCollider>("InstancePlace", new Vector3(0, -0.1f, -6.7f), new Vector3(1, 0.8f, 1), true);
-        s.spawnBox.gameObject.tag = "InstancePlace";
-        s.spawnBox.gameObject.AddComponent<StartArea>();
+        BoxCollider spawnBox = Box<BoxCollider>("InstancePlace", new Vector3(0, -0.1f, -6.7f), new Vector3(1, 0.8f, 1), true);
+        spawnBox.gameObject.tag = "InstancePlace";
+        spawnBox.gameObject.AddComponent<StartArea>();
 
         GameObject ball = s.ballSource = Make("Ball", new Vector3(0, -50, 0));
         ball.tag = "Ball";
@@ -104,7 +101,7 @@ public class Scene {
         Box<Hoop>("Rim Back", new Vector3(0, 0, 0.3f), across, false, h);
         Box<Hoop>("Rim Left", new Vector3(-0.3f, 0, 0), along, false, h);
         Box<Hoop>("Rim Right", new Vector3(0.3f, 0, 0), along, false, h);
-        s.golTrigger = Box<GolTrigger>("GolTrigger", new Vector3(0, -0.15f, 0), new Vector3(0.4f, 0.1f, 0.4f), true, h).collider;
+        Box<GolTrigger>("GolTrigger", new Vector3(0, -0.15f, 0), new Vector3(0.4f, 0.1f, 0.4f), true, h);
         s.magnetic = Box<MagneticZone>("MagneticZone", new Vector3(0, 0.3f, 0), new Vector3(0.8f, 0.6f, 0.8f), true, h);
         Box<MagneticOff>("MagneticOff", new Vector3(0, 0.05f, 0), new Vector3(0.3f, 0.1f, 0.3f), true, h).magnetic = s.magnetic;
 
@@ -131,7 +128,7 @@ public class Scene {
         s.backdrop.material = new Material();
         BoxCollider wall = backdrop.AddComponent<BoxCollider>();
         wall.size = new Vector3(40, 20, 0.2f);
-        s.backdropCollider = wall;
+
         s.screens = backdrop.AddComponent<C3DScreens>();
         s.screens.plShitRenderer = s.backdrop;
         s.screens.playBG = new Texture2D(1, 1);
@@ -149,8 +146,7 @@ public class Scene {
         bm.freezHoopAndTimeBallMaterial = new Material();
         bm.smallBallMaterial = new Material();
 
-        s.ignory = Make("IgnoryColliders", Vector3.zero).AddComponent<AddToIgnoryColliders>();
-        s.ignory.collids = new[] { s.magnetic.collider, s.backdropCollider, ball.collider };
+        Make("IgnoryColliders", Vector3.zero).AddComponent<AddToIgnoryColliders>().collids = new[] { s.magnetic.collider, wall, ball.collider };
 
         // The interface: texts, streak badges, banners, language, ads.
         Transform ui = Make("Canvas", Vector3.zero).transform;
@@ -211,15 +207,15 @@ public class Scene {
         s.language.langWordItems = new[] { new LanguageManager.LangWordItem { txt = s.rulesText, ru = "Забрось мяч в кольцо", en = "Flick the ball into the hoop" } };
 
         s.videoButtonImage = UIImage("VideoButton", ui);
-        s.videoButton = s.videoButtonImage.gameObject.AddComponent<PlayVideoZoneButton>();
-        s.videoButton.appId = "app";
-        s.videoButton.zoneString = "zone";
+        PlayVideoZoneButton videoButton = s.videoButtonImage.gameObject.AddComponent<PlayVideoZoneButton>();
+        videoButton.appId = "app";
+        videoButton.zoneString = "zone";
         GameObject ads = Make("AdsCanvas", Vector3.zero);
         s.adsCanvas = ads.AddComponent<Canvas>();
         s.adsCanvas.enabled = false;
         s.disablerAds = ads.AddComponent<DisablerAds>();
         s.disablerAds.can = s.adsCanvas;
-        s.videoButton.uiButton = s.videoButtonImage;
+        videoButton.uiButton = s.videoButtonImage;
         s.videoButtonImage.enabled = false;
 
         s.background = Make("BackgroundGUI", Vector3.zero).AddComponent<BackgroundGUI>();
@@ -238,10 +234,10 @@ public class Scene {
 
         s.levelUpShot = Make("LevelUpShot", Vector3.zero, h).AddComponent<ParticleEmitter>();
         s.levelUpShot.gameObject.AddComponent<ShotEmitOnLevelUp>();
-        s.testFont = Make("TestFont", Vector3.zero).AddComponent<TestFont>();
-        s.testFont.text = "Score 0123456789";
-        s.testFont.style = new GUIStyle();
-        s.testFont.exampleImage = blank;
+        TestFont testFont = Make("TestFont", Vector3.zero).AddComponent<TestFont>();
+        testFont.text = "Score 0123456789";
+        testFont.style = new GUIStyle();
+        testFont.exampleImage = blank;
         GameObject services = Make("Services", Vector3.zero);
         services.AddComponent<ADManager>();
         services.AddComponent<OFAPI>();
