@@ -41,6 +41,15 @@ public static class Game {
         return System.Array.Find(scene.hints.GetComponentsInChildren<UnityEngine.UI.Image>(), i => i.gameObject.name == name);
     }
 
+    /// <summary>Presses and releases the mouse at one screen point, a frame each.</summary>
+    public static void Click(Vector3 screenPoint) {
+        Input.mousePosition = screenPoint;
+        Input.SetMouseButton(true);
+        Engine.Frame();
+        Input.SetMouseButton(false);
+        Engine.Frame();
+    }
+
     /// <summary>What the action writes to standard output.</summary>
     public static string Output(System.Action action) {
         System.IO.TextWriter stdout = System.Console.Out;

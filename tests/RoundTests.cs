@@ -38,7 +38,7 @@ public class RoundTests {
     }
 
     [Fact]
-    public void ThrowFliesOnlyFromAPressOnTheResting() {
+    public void ThrowFliesOnlyFromAPressOnTheRestingBall() {
         Scene s = Game.Play();
         Calls calls = new Calls("ForceBall");
         GameObject ball = Game.Pool(s)[0];
@@ -57,11 +57,7 @@ public class RoundTests {
         Assert.Single(calls.names);
 
         float rising = ball.rigidbody.velocity.y;
-        Input.mousePosition = s.mainCamera.WorldToScreenPoint(ball.transform.position);
-        Input.SetMouseButton(true);
-        Engine.Frame();
-        Input.SetMouseButton(false);
-        Engine.Frame();
+        Game.Click(s.mainCamera.WorldToScreenPoint(ball.transform.position));
         Assert.True(ball.rigidbody.velocity.y < rising);
         Assert.Single(calls.names);
     }

@@ -75,21 +75,13 @@ public class SceneTests {
         Assert.True(ball.rigidbody.velocity.x > 0);
     }
 
-    static void Click(Vector3 screenPoint) {
-        Input.mousePosition = screenPoint;
-        Input.SetMouseButton(true);
-        Engine.Frame();
-        Input.SetMouseButton(false);
-        Engine.Frame();
-    }
-
     [Fact]
     public void ColorPickerRaisesTheEventOfTheClickedColour() {
         Scene s = Game.Launch();
         Calls calls = new Calls("RedPicked", "BluePicked");
-        Click(s.screensCamera.WorldToScreenPoint(s.picker.TransformPoint(new Vector3(0.3f, -0.3f, 0))));
-        Click(s.screensCamera.WorldToScreenPoint(s.picker.TransformPoint(new Vector3(-0.3f, 0.3f, 0))));
-        Click(new Vector3(5, 5, 0));
+        Game.Click(s.screensCamera.WorldToScreenPoint(s.picker.TransformPoint(new Vector3(0.3f, -0.3f, 0))));
+        Game.Click(s.screensCamera.WorldToScreenPoint(s.picker.TransformPoint(new Vector3(-0.3f, 0.3f, 0))));
+        Game.Click(new Vector3(5, 5, 0));
         Assert.Equal(new[] { "RedPicked", "BluePicked" }, calls.names);
     }
 

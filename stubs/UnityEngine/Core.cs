@@ -217,9 +217,8 @@ namespace UnityEngine {
         }
 
         public static void Frame() {
-            MonoBehaviour[] all = Behaviours(false);
-            foreach (MonoBehaviour mb in all) {
-                if (mb.awoken || mb.destroyed) continue;
+            foreach (MonoBehaviour mb in Behaviours(false)) {
+                if (mb.awoken) continue;
                 mb.awoken = true;
                 Send(mb, "Awake");
             }
