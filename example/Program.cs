@@ -35,10 +35,16 @@ public static class Player {
 }
 
 public static class Program {
+    /// <summary>The streak badge on show, or none.</summary>
+    static string Badge(Scene scene) {
+        UnityEngine.UI.Image shown = Array.Find(scene.badges, b => b.gameObject.activeSelf);
+        return shown == null ? "none" : shown.gameObject.name;
+    }
+
     public static void Main() {
         Scene scene = Scene.Build();
         Engine.Run(2);
-        Console.WriteLine("Splash done; menu on. Best arcade score so far: " + PlayerPrefs.GetInt("topArcadeScore"));
+        Console.WriteLine("Splash done; menu on. Best arcade score so far: " + PlayerPrefs.GetInt("topArcadeScore") + ", streak badge " + Badge(scene));
 
         scene.gameManager.DoArcadeButton();
         Console.WriteLine("Arcade pressed: level 1, ready, steady, throw...");
@@ -56,7 +62,7 @@ public static class Program {
             GameObject ball = Player.Flick(scene, aside ? 150 : Player.Aim());
             if (ball == null) continue;
             bool gol = Player.Outcome(ball);
-            Console.WriteLine("Throw " + n++ + (aside ? " (far to the side)" : "") + ": " + (gol ? "goal" : "miss") + ", score " + scene.score.text);
+            Console.WriteLine("Throw " + n++ + (aside ? " (far to the side)" : "") + ": " + (gol ? "goal" : "miss") + ", score " + scene.score.text + ", streak badge " + Badge(scene));
         }
         Engine.Run(5);
         Console.WriteLine("Game over. Result " + scene.result.text + ", best " + scene.best.text);

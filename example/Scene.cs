@@ -158,6 +158,7 @@ public class Scene {
         s.bestArcade = UIText("BestArcade", ui);
         s.bestEndless = UIText("BestEndless", ui);
         s.badges = new[] { UIImage("x2", ui), UIImage("x3", ui), UIImage("x4", ui), UIImage("x5", ui) };
+        foreach (Image badge in s.badges) badge.gameObject.SetActive(false);
         s.progressBar = UIImage("ProgressBar", ui);
 
         GameObject gm = Make("GameManager", Vector3.zero);

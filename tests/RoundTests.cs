@@ -64,13 +64,19 @@ public class RoundTests {
 
     [Fact]
     public void GoalsScoreCleanStreaksAndMissBreaksThem() {
-        Scene s = Game.Play();
+        Scene s = Game.Launch();
+        bool[] Shown() => System.Array.ConvertAll(s.badges, b => b.gameObject.activeSelf);
+        Assert.Equal(new[] { false, false, false, false }, Shown());
+        s.gameManager.DoArcadeButton();
+        Assert.True(Engine.Run(400, () => s.ballControl.enabled));
         Assert.True(Game.Score(s));
+        Engine.Frame();
         Assert.Equal("2", s.score.text);
+        Assert.Equal(new[] { false, false, false, false }, Shown());
         Assert.True(Game.Score(s));
         Engine.Frame();
         Assert.Equal("10", s.score.text);
-        Assert.True(s.badges[0].gameObject.activeSelf);
+        Assert.Equal(new[] { true, false, false, false }, Shown());
 
         GameObject missed = Player.Flick(s, 150);
         Assert.False(Player.Outcome(missed));
