@@ -23,8 +23,10 @@ public static class Game {
     }
 
     /// <summary>Launches, presses Arcade or Endless, and waits out the start until the ball can be thrown.</summary>
-    public static Scene Play(bool endless = false, bool keepPrefs = false) {
-        Scene scene = Launch(keepPrefs);
+    public static Scene Play(bool endless = false, bool keepPrefs = false) { return Start(Launch(keepPrefs), endless); }
+
+    /// <summary>On the menu, presses Arcade or Endless and waits out the start until the ball can be thrown.</summary>
+    public static Scene Start(Scene scene, bool endless = false) {
         if (endless) scene.gameManager.DoEndlessButton();
         else scene.gameManager.DoArcadeButton();
         Assert.True(Engine.Run(400, () => scene.ballControl.enabled));

@@ -67,8 +67,7 @@ public class RoundTests {
         Scene s = Game.Launch();
         bool[] Shown() => System.Array.ConvertAll(s.badges, b => b.gameObject.activeSelf);
         Assert.Equal(new[] { false, false, false, false }, Shown());
-        s.gameManager.DoArcadeButton();
-        Assert.True(Engine.Run(400, () => s.ballControl.enabled));
+        Game.Start(s);
         Assert.True(Game.Score(s));
         Engine.Frame();
         Assert.Equal("2", s.score.text);
