@@ -145,6 +145,7 @@ public class GameManager : MonoBehaviour {
         freezeTime = true;
         StopCoroutine("SteadyReadyThrow");
         StopCoroutine("FreezTime");
+        StopCoroutine("EndFrameArcadeIE");
     }
 
     public void PauseGame () {
@@ -233,7 +234,7 @@ public class GameManager : MonoBehaviour {
 
 
     public void EndFrameArcade () {
-        StartCoroutine(EndFrameArcadeIE());
+        StartCoroutine("EndFrameArcadeIE");
     }
 
     public IEnumerator EndFrameArcadeIE () {

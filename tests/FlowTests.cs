@@ -23,6 +23,12 @@ public class FlowTests {
         Engine.Run(10);
         Assert.NotEqual(hoop.x, s.hoop.transform.position.x);
         Assert.Equal(hoop.y, s.hoop.transform.position.y);
+
+        // Leaving while the next level's banner plays keeps the ball and the timer stopped.
+        s.timer.timeCount = 0;
+        Engine.Run(2);
+        s.gameManager.DoExitButton();
+        Assert.False(Engine.Run(400, () => s.ballControl.enabled || s.timer.enabled));
     }
 
     [Fact]
