@@ -24,7 +24,7 @@ class MeshColorPickerEvent : MonoBehaviour
 				MeshFilter mFilter = hit.transform.gameObject.GetComponent<MeshFilter>();
 				if (mFilter != null) {
 					Mesh mesh = mFilter.mesh;
-					if (mesh != null) {		
+					if (mesh != null && mesh.colors.Length > 0) {		
 						Debug.Log("Color " + mesh.colors[mesh.triangles[hit.triangleIndex * 3]] + ", ind " + hit.triangleIndex);
 						for (int i=0;i<colEvents.Length;i++) {
 							// Colour equality is exact, so listed colours must match the mesh
@@ -35,7 +35,7 @@ class MeshColorPickerEvent : MonoBehaviour
 							}
 						}
 					} else {
-						Debug.Log("Mesh is NULL!");
+						Debug.Log("Mesh is NULL or has no colours!");
 					}
 				} else {
 					Debug.Log("Not found MeshFilter!");

@@ -79,10 +79,13 @@ public class SceneTests {
     public void ColorPickerRaisesTheEventOfTheClickedColour() {
         Scene s = Game.Launch();
         Calls calls = new Calls("RedPicked", "BluePicked");
-        Game.Click(s.screensCamera.WorldToScreenPoint(s.picker.TransformPoint(new Vector3(0.3f, -0.3f, 0))));
+        Vector3 red = s.screensCamera.WorldToScreenPoint(s.picker.TransformPoint(new Vector3(0.3f, -0.3f, 0)));
+        Game.Click(red);
         Game.Click(s.screensCamera.WorldToScreenPoint(s.picker.TransformPoint(new Vector3(-0.3f, 0.3f, 0))));
         Game.Click(new Vector3(5, 5, 0));
         Assert.Equal(new[] { "RedPicked", "BluePicked" }, calls.names);
+        s.picker.GetComponent<MeshFilter>().mesh.colors = new Color[0];
+        Assert.Equal("Mesh is NULL or has no colours!\n", Game.Output(() => Game.Click(red)));
     }
 
     [Fact]
