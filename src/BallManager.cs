@@ -13,6 +13,15 @@ public class BallConfig {
         value = _val;
     }
 
+    public override bool Equals(object obj) {
+        BallConfig other = obj as BallConfig;
+        return other != null && other.type == type && other.value == value;
+    }
+
+    public override int GetHashCode() {
+        return type.GetHashCode();
+    }
+
     public static BallConfig Default {
         get { return new BallConfig(BallType.Simple, 0); }
     }
