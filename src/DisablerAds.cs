@@ -5,7 +5,7 @@ public class DisablerAds : MonoBehaviour {
     public Canvas can;
     private void DisAds()
     {
-       ( can as Canvas ).enabled = false;
+       can.enabled = false;
 
     }
 
@@ -14,7 +14,7 @@ public class DisablerAds : MonoBehaviour {
     /// </summary>
     public void ShowAds()
     {
-        ( can as Canvas ).enabled = true;
+        can.enabled = true;
         Invoke("DisAds", 3);
     }
 

@@ -334,11 +334,11 @@ public class GameManager : MonoBehaviour {
         if (totalSerias > 1) {
             // The streak multiplies the points, up to five times; a fourth goal in a row makes 6
             // into 24.
-            gol *= (int)Mathf.Clamp((float)totalSerias, 0, 5);
+            gol *= Mathf.Clamp(totalSerias, 0, 5);
             if (TypeOfGame == GameType.endless) {
                 // In endless mode a streak also returns time: t times the streak, capped at five
                 // seconds with t = 1.
-                GameTimer.TimerUpdate(t * Mathf.Clamp((float)totalSerias, 0, 5));
+                GameTimer.TimerUpdate(t * Mathf.Clamp(totalSerias, 0, 5));
             }
         }
         if (TypeOfGame == GameType.endless) {
