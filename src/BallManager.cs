@@ -277,8 +277,8 @@ public class BallManager : MonoBehaviour {
         if (!GetAcces(type))
             return;
 
-        if (!queueBC.Contains(new BallConfig(type, 6)))
-            queueBC.Enqueue(new BallConfig(type, 6));
+        if (!queueBC.Contains(new BallConfig(type, val)))
+            queueBC.Enqueue(new BallConfig(type, val));
     }
 
     /// <summary>

@@ -33,7 +33,7 @@ public class SkinMeshControl : MonoBehaviour
 			if (o == null) continue;
 			for (int j=0;j<sourceMesh.vertexCount;j++) {				
 				Vector3 point = sourceGO.transform.TransformPoint(sourceMesh.vertices[j]);
-				if (o.bounds.Contains(sourceGO.transform.TransformPoint(sourceMesh.vertices[j]))) {
+				if (o.bounds.Contains(point)) {
 					bonePoints.Add(new BonePoint(point,j,o.transform.InverseTransformPoint(point),o));
 				} else {
 					notBonePoints.Add(new BonePoint(point,j,Vector3.zero,null));
