@@ -13,7 +13,7 @@ public class CEvent
     /// <summary>
     /// Maps method name to a Hashtable, which maps priority to a list of waiters.
     /// </summary>
-    private static System.Collections.Hashtable regieteredEvents = new System.Collections.Hashtable();
+    private static System.Collections.Hashtable registeredEvents = new System.Collections.Hashtable();
 
     public static void Registry(System.Object waiter, int priority, params string[] methods)
     {
@@ -27,13 +27,13 @@ public class CEvent
                 continue;
             // A waiter registered twice for the same name is stored twice, so its method runs
             // twice per Event.
-            if(regieteredEvents.ContainsKey(methodName))
+            if(registeredEvents.ContainsKey(methodName))
             {
-                Hashtable ht = regieteredEvents[methodName] as Hashtable;
+                Hashtable ht = registeredEvents[methodName] as Hashtable;
                 if(ht == null)
                 {
                     ht = new Hashtable();
-                    regieteredEvents.Add(methodName, ht);
+                    registeredEvents.Add(methodName, ht);
                 }
                 List<System.Object> os = ht[priority] as List<System.Object>;
                 if (os == null)
@@ -44,7 +44,7 @@ public class CEvent
                 os.Add(waiter);
                 ht[priority] = os;
 
-                regieteredEvents[methodName] = ht;
+                registeredEvents[methodName] = ht;
             }
             else
             {
@@ -52,7 +52,7 @@ public class CEvent
                 List<System.Object> os = new List<System.Object>();
                 os.Add(waiter);
                 ht.Add(priority, os);
-                regieteredEvents.Add(methodName, ht);
+                registeredEvents.Add(methodName, ht);
             }
         }
     }
@@ -68,14 +68,14 @@ public class CEvent
     /// </summary>
     public static int Event(string eventName, params System.Object[] args)
     {
-        Hashtable ies = regieteredEvents[eventName] as Hashtable;
-        if( ies == null )
+        Hashtable priorities = registeredEvents[eventName] as Hashtable;
+        if( priorities == null )
              return -1;
-        foreach( List<System.Object> ioi in ies.Values )
+        foreach( List<System.Object> waiters in priorities.Values )
         {
-            for (int i = 0; i < ioi.Count; i++)
+            for (int i = 0; i < waiters.Count; i++)
             {
-                System.Object obj = ioi[i];
+                System.Object obj = waiters[i];
                 if (obj == null)
                     continue;
                 Type t = obj.GetType();
@@ -95,9 +95,9 @@ public class CEvent
 
     public static void DisplayEvents()
     {
-        foreach(String key in regieteredEvents.Keys)
+        foreach(String key in registeredEvents.Keys)
         {
-            Hashtable ht = regieteredEvents[key] as Hashtable;
+            Hashtable ht = registeredEvents[key] as Hashtable;
             if( ht == null )
                 continue;
             foreach( int index in ht.Keys)

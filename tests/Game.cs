@@ -9,7 +9,7 @@ using Xunit;
 public static class Game {
     /// <summary>The event bus keeps its waiters in a static table, emptied before each new scene.</summary>
     public static void ClearEvents() {
-        ((Hashtable)typeof(CEvent).GetField("regieteredEvents", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        ((Hashtable)typeof(CEvent).GetField("registeredEvents", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
     /// <summary>A new scene, launched to the menu; bests and language are forgotten unless keepPrefs.</summary>
