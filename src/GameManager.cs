@@ -33,12 +33,12 @@ public class GameManager : MonoBehaviour {
     private int totalCount;
     private int totalSerias;
     private float timeCount;
-    private float t;
+    private float streakTimeBonus;
     private float maxTimeCount;
     private bool showEndButton;
     private bool stopRST;
     private Rect fullResRect;
-    private int y;
+    private int basePoints;
     public static HightScore.PlayerInfo currentPlayer;
     private string enterName;
     private bool[] flagsRotation;
@@ -90,9 +90,9 @@ public class GameManager : MonoBehaviour {
         
         fullResRect = new Rect(0f, 0f, Screen.width, Screen.height);
 
-        y = 2;
+        basePoints = 2;
 
-        t = 1;
+        streakTimeBonus = 1;
         // Stays disabled until the splash screens end and StartMenu enables it.
         enabled = false;
         displayStay = null;
@@ -290,19 +290,19 @@ public class GameManager : MonoBehaviour {
 
 
             // Badges are toggled only when the count changes, not every frame.
-            if (prevnumT != n) {
+            if (prevBadgeNumber != n) {
                 for (int i = 0; i < imgXs.Length; i++) {
                     // Only the badge at index n - 1 is shown; when n is 0 none match, so all are
                     // hidden.
                     imgXs[i].gameObject.SetActive((i == (n - 1)));
                 }
-                prevnumT = n;
+                prevBadgeNumber = n;
             }
         }
 
     }
 
-    private int prevnumT;
+    private int prevBadgeNumber;
     private int totalTenSerias;
     private int totalCleanGols;
 
@@ -330,15 +330,15 @@ public class GameManager : MonoBehaviour {
         int gol;
         // Base points: 1 or 2 times (2 + level). Example at level 1 after two clean goals: 2 * 3 =
         // 6.
-        gol = Mathf.Clamp(cleanGolCount, 1, 2) * (y + currentPlayer.level);
+        gol = Mathf.Clamp(cleanGolCount, 1, 2) * (basePoints + currentPlayer.level);
         if (totalSerias > 1) {
             // The streak multiplies the points, up to five times; a fourth goal in a row makes 6
             // into 24.
             gol *= Mathf.Clamp(totalSerias, 0, 5);
             if (TypeOfGame == GameType.endless) {
-                // In endless mode a streak also returns time: t times the streak, capped at five
-                // seconds with t = 1.
-                GameTimer.TimerUpdate(t * Mathf.Clamp(totalSerias, 0, 5));
+                // In endless mode a streak also returns time: streakTimeBonus times the streak,
+                // capped at five seconds with streakTimeBonus = 1.
+                GameTimer.TimerUpdate(streakTimeBonus * Mathf.Clamp(totalSerias, 0, 5));
             }
         }
         if (TypeOfGame == GameType.endless) {
