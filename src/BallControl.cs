@@ -34,7 +34,7 @@ public class BallControl : MonoBehaviour {
             return;
         }
 
-        layerMask = GetMaskForLayers(LayerMask.NameToLayer("Ignory Raycast"), LayerMask.NameToLayer("Balls"));
+        layerMask = GetMaskForLayers(LayerMask.NameToLayer("Ignore Raycast"), LayerMask.NameToLayer("Balls"));
         layerMask = ~ layerMask;
 
         CEvent.Registry(this, "EnableBallControll", "BeginFrame", "EndFrame");
